@@ -1,0 +1,36 @@
+using UnityEngine;
+public class LocalHTMLSceneManager : MonoBehaviour
+{
+	public string fileName;
+	public string htmlText;
+
+	public void LoadFromFile()
+	{
+		UniWebView webView = CreateWebView();
+		webView.url = UniWebViewHelper.streamingAssetURLForPath(this.fileName);
+		webView.Load();
+		webView.Show();
+	}
+
+	public void LoadFromText()
+	{
+		UniWebView webView = CreateWebView();
+		// Null base URL: the HTML gets no base for relative paths.
+		webView.LoadHTMLString(this.htmlText, null);
+		webView.Show();
+	}
+
+	/// <summary>
+	/// An existing "WebView" object is reused, but each call adds another UniWebView component to
+	/// it.
+	/// </summary>
+	private UniWebView CreateWebView() {
+		GameObject webObj = GameObject.Find("WebView");
+		if (webObj == null) {
+			webObj = new GameObject("WebView");
+		}
+		UniWebView webView = webObj.AddComponent<UniWebView>();
+		webView.toolBarShow = true;
+		return webView;
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// A persistent holder of scene prefabs; only title_scene is loaded here.
+/// </summary>
+public class Scene_Cash : SingletonMonoBehaviour<Scene_Cash> {
+
+    public static GameObject title_scene;
+    public static GameObject scenario_scene;
+    public static GameObject scenario_select;
+    public static GameObject stroy_map;
+
+    // Use this for initialization
+    void Start () {
+
+        // A duplicate from a reloaded scene destroys itself before it can overwrite the static
+        // fields.
+        if (this != SingletonMonoBehaviour<Scene_Cash>.Instance)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
+        DontDestroyOnLoad(this.gameObject);
+
+        title_scene = Resources.Load<GameObject>("Scene/Title_Scene");
+    }
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
