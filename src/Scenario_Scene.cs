@@ -5,8 +5,7 @@ public class Scenario_Scene : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        // Expects Scene_Cash.scenario_scene to have been set before this scene starts; this class
-        // never sets it.
+        // Scene_Cash loads scenario_scene when the title starts.
         Instantiate(Scene_Cash.scenario_scene);
         StartCoroutine(Const.DeleteLoadingPanel());
     }

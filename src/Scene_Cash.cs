@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A persistent holder of scene prefabs; only title_scene is loaded here.
+/// A persistent holder of scene prefabs; title_scene and scenario_scene are loaded here.
 /// </summary>
 public class Scene_Cash : SingletonMonoBehaviour<Scene_Cash> {
 
@@ -23,6 +23,7 @@ public class Scene_Cash : SingletonMonoBehaviour<Scene_Cash> {
         DontDestroyOnLoad(this.gameObject);
 
         title_scene = Resources.Load<GameObject>("Scene/Title_Scene");
+        scenario_scene = Resources.Load<GameObject>("Scene/" + Const.SCENARIO_SCENE_PF);
     }
 	
 	// Update is called once per frame

@@ -36,6 +36,12 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
 		Environment.SetEnvironmentVariable("GAME_SERVER", null);
 		Environment.SetEnvironmentVariable("APP_VERSION", null);
+		Relaunch();
+	}
+
+	/// <summary>The app starts anew on the same device: the data folder stays.</summary>
+	protected virtual void Relaunch()
+	{
 		Host.Reset();
 		foreach ((FieldInfo field, object value) in initial) field.SetValue(null, Copy(value));
 	}

@@ -112,7 +112,8 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf = true, kept, isAsset;
+		internal bool m_Active = true, kept, isAsset;
+		public bool activeSelf { get { return m_Active; } }
 		Transform m_Transform;
 
 		/// <summary>Host: the tag that FindGameObjectsWithTag and Camera.main look for.</summary>
@@ -132,7 +133,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return !destroyed && !isAsset && activeSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
+			get { return !destroyed && !isAsset && m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public static GameObject Find(string name)
@@ -160,9 +161,9 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			if (activeSelf == value) return;
+			if (m_Active == value) return;
 			bool was = activeInHierarchy;
-			activeSelf = value;
+			m_Active = value;
 			if (was != activeInHierarchy && Engine.building == 0) Engine.Activate(this, value);
 		}
 
@@ -171,6 +172,9 @@ namespace UnityEngine
 			foreach (Component c in components) if (c is T t && !c.destroyed) return t;
 			return default(T);
 		}
+
+		/// <summary>Host: every live component of the type.</summary>
+		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
 		public T GetComponentInChildren<T>()
 		{
