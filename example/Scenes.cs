@@ -44,7 +44,7 @@ public static class Scenes
 		Host.RegisterPrefab("Prefab/Regist_ERR", () =>
 		{
 			GameObject error = Panel("Regist_ERR", null);
-			Add<Text>(Obj("Regist_ERR_Text", error));
+			Label("Regist_ERR_Text", error, "The name you chose is too long.\nPlease input another.");
 			return error;
 		});
 		Host.RegisterPrefab("Scene/Title_Scene", () => Obj("Title_Scene"));

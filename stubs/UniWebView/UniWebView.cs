@@ -119,7 +119,7 @@ public class UniWebView : MonoBehaviour
 	internal override string Describe()
 	{
 		if (!shown.Contains(this)) return "[web view " + url + " not shown]";
-		string text = Regex.Replace(Regex.Replace(page, "<[^>]*>", " "), @"\s+", " ").Trim();
-		return "[web view " + url + " shows: " + (text.Length > 120 ? text.Substring(0, 120) + "…" : text) + "]";
+		string text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(page, "<[^>]*>", " "), @"\s+", " ").Trim());
+		return "[web view " + url + " shows: " + (text.Length > 600 ? text.Substring(0, 600) + "…" : text) + "]";
 	}
 }

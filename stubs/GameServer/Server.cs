@@ -1,0 +1,281 @@
+// Stand-in for the game server: a plain HTTP server on 127.0.0.1 with its data in memory, loaded
+// from a JSON seed file. Every answer is computed from the request and that data; the calls after
+// login need the session key that auth gave.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Web;
+
+namespace GameServer
+{
+	public class Server : IDisposable
+	{
+		static readonly JsonSerializerOptions relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+		static readonly Random random = new Random();
+
+		readonly HttpListener listener = new HttpListener();
+		readonly JsonObject data;
+		readonly Dictionary<string, (JsonObject account, string item, int count)> purchases = new Dictionary<string, (JsonObject, string, int)>();
+
+		public static int Main(string[] args)
+		{
+			int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
+			string seed = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "seed.json");
+			using (Server server = new Server(port, seed))
+			{
+				Console.WriteLine("Game server on http://127.0.0.1:" + port + "/ with " + seed + " (Enter or end of input stops it)");
+				Console.ReadLine();
+				if (Console.IsInputRedirected) Thread.Sleep(Timeout.Infinite);
+			}
+			return 0;
+		}
+
+		public Server(int port, string seedPath)
+		{
+			data = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			new Thread(Listen) { IsBackground = true }.Start();
+		}
+
+		public void Dispose() { listener.Close(); }
+
+		/// <summary>Test and tool access to the state, such as the accounts or the service state.</summary>
+		public JsonObject Data { get { return data; } }
+
+		void Listen()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = listener.GetContext(); }
+				catch (Exception) { return; }
+				try { Answer(context); }
+				catch (Exception e) { Console.WriteLine("server: " + e.Message); try { context.Response.Abort(); } catch (Exception) { } }
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			HttpListenerRequest request = context.Request;
+			NameValueCollection query = HttpUtility.ParseQueryString(request.Url.Query);
+			if (request.HttpMethod == "POST")
+				using (StreamReader body = new StreamReader(request.InputStream, Encoding.UTF8))
+					query.Add(HttpUtility.ParseQueryString(body.ReadToEnd()));
+			string path = request.Url.AbsolutePath;
+			Console.WriteLine("server: " + request.HttpMethod + " " + path + " act=" + query["act"]);
+			int code = 200;
+			string type = "application/json", text;
+			lock (data)
+			{
+				if (path == "/q") text = Api(query).ToJsonString(relaxed);
+				else if (path == "/qmp" || path == "/quest" || path == "/qstatic") { text = Page(path, query); type = "text/html"; }
+				else { code = 404; text = "Not Found"; type = "text/plain"; }
+			}
+			byte[] bytes = Encoding.UTF8.GetBytes(text);
+			context.Response.StatusCode = code;
+			context.Response.ContentType = type + "; charset=utf-8";
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+
+		static JsonObject Status(string status, string msg, JsonObject answer = null)
+		{
+			answer = answer ?? new JsonObject();
+			answer["status"] = status;
+			answer["msg"] = msg;
+			return answer;
+		}
+
+		JsonArray Accounts { get { return data["accounts"].AsArray(); } }
+		JsonObject Account(string key, string value) { return Accounts.Select(a => a.AsObject()).FirstOrDefault(a => (string)a[key] == value); }
+
+		JsonObject Api(NameValueCollection q)
+		{
+			string act = q["act"] ?? "";
+			switch (act)
+			{
+				case "status": return data["status"].DeepClone().AsObject();
+				case "castMaster": return data["casts"].DeepClone().AsObject();
+				case "shopMaster": return data["shop"].DeepClone().AsObject();
+				case "reg": return Register(q["userName"] ?? "");
+				case "auth": return Login(q["userID"]);
+				case "trans2": return TransferOut(q["code"]);
+				case "tran_cancel":
+					JsonObject owner = Account("transferCode", q["code"]);
+					if (owner == null) return Status("0701", "No such transfer code");
+					owner.Remove("transferCode");
+					return Status("0000", "Transfer code dropped");
+				case "map":
+					JsonObject rows = new JsonObject();
+					JsonArray map = data["storyMap"][q["cast"] ?? ""] as JsonArray ?? new JsonArray();
+					for (int i = 0; i < map.Count; i++) rows[i.ToString()] = map[i].DeepClone();
+					return rows;
+			}
+			JsonObject account = Account("userID", q["userID"]);
+			if (account == null || string.IsNullOrEmpty(q["key"]) || (string)account["session"] != q["key"]) return Status("0702", "Not logged in");
+			JsonObject items = account["items"].AsObject();
+			switch (act)
+			{
+				case "playerData":
+					JsonObject pieces = new JsonObject();
+					JsonArray list = account["pieces"].AsArray();
+					for (int i = 0; i < list.Count; i++) pieces[i.ToString()] = list[i].DeepClone();
+					return Status("0000", "OK", new JsonObject
+					{
+						["energy"] = (string)account["energy"], ["friendCode"] = (string)account["friendCode"],
+						["inviteCode"] = (string)account["inviteCode"], ["userName"] = (string)account["name"], ["piece"] = pieces
+					});
+				case "itemList": return ItemList(account);
+				case "itemUse":
+					string used = q["itemId"] ?? "";
+					if (!items.ContainsKey(used) || (int)items[used] <= 0) return Status("0301", "No item left");
+					items[used] = (int)items[used] - 1;
+					return ItemList(account);
+				case "itemAdd":
+					string added = q["itemId"] ?? "";
+					if (!data["shop"].AsObject().Any(s => (string)s.Value["item"] == added) && !items.ContainsKey(added)) return Status("0300", "No such item");
+					items[added] = (items.ContainsKey(added) ? (int)items[added] : 0) + 1;
+					return ItemList(account);
+				case "episodeCheck":
+					return Status("0000", "OK", new JsonObject { ["free"] = account["read"].AsArray().Any(r => (string)r == q["pdata"]) ? 1 : 0 });
+				case "episodeProceed":
+					if (string.IsNullOrEmpty(q["pdata"])) return Status("9900", "No episode");
+					if (!account["read"].AsArray().Any(r => (string)r == q["pdata"])) account["read"].AsArray().Add(q["pdata"]);
+					return Status("0000", "OK");
+				case "trans":
+					JsonObject intimacy = new JsonObject();
+					foreach (string field in q.AllKeys.Where(k => k != null && k.StartsWith("intimacy[") && k.EndsWith("]")))
+						intimacy[field.Substring(9, field.Length - 10)] = int.Parse(q[field]);
+					account["intimacy"] = intimacy;
+					if (account["transferCode"] == null) account["transferCode"] = NewCode(8);
+					return Status("0000", "Transfer data saved", new JsonObject { ["code"] = (string)account["transferCode"] });
+				case "reset_Intimacy":
+					foreach (string cast in account["intimacy"].AsObject().Select(p => p.Key).ToList()) account["intimacy"][cast] = 0;
+					return Status("0000", "Intimacy reset");
+				case "preBuyEnergy":
+					int count;
+					if (!int.TryParse(q["count"], out count) || string.IsNullOrEmpty(q["itemId"])) return Status("9900", "Bad purchase");
+					string purchaseId = NewCode(16);
+					purchases[purchaseId] = (account, q["itemId"], count);
+					return Status("0000", "OK", new JsonObject { ["purchaseId"] = purchaseId });
+				case "receiptCheckIAB":
+					return string.IsNullOrEmpty(q["signedData"]) || string.IsNullOrEmpty(q["signature"]) ? Status("9801", "Payment not completed") : Status("0000", "Receipt accepted");
+				case "receiptCheck":
+					return string.IsNullOrEmpty(q["receiptData"]) ? Status("9801", "Payment not completed") : Status("0000", "Receipt accepted");
+				case "cmpBuyEnergy":
+					if (!purchases.TryGetValue(q["purchaseId"] ?? "", out var purchase) || purchase.account != account) return Status("9800", "No such purchase");
+					purchases.Remove(q["purchaseId"]);
+					items[purchase.item] = (items.ContainsKey(purchase.item) ? (int)items[purchase.item] : 0) + purchase.count;
+					return Status("0000", "Purchase completed");
+				default:
+					return Status("9900", "Unknown act " + act);
+			}
+		}
+
+		JsonObject Register(string name)
+		{
+			if (name.Trim() == "") return Status("0103", "The name is empty");
+			if (name.Length > (int)data["nameMaxLength"]) return Status("0100", "The name is too long");
+			JsonObject fresh = data["newAccount"].DeepClone().AsObject();
+			fresh["userID"] = NewCode(22);
+			fresh["name"] = name;
+			fresh["friendCode"] = "F" + NewCode(7);
+			fresh["inviteCode"] = "INV" + NewCode(4);
+			fresh["intimacy"] = new JsonObject();
+			fresh["read"] = new JsonArray();
+			fresh["pieces"] = new JsonArray();
+			Accounts.Add(fresh);
+			return Status("0000", "Registered", new JsonObject { ["userID"] = (string)fresh["userID"], ["friend_code"] = (string)fresh["friendCode"] });
+		}
+
+		JsonObject Login(string userID)
+		{
+			JsonObject account = Account("userID", userID);
+			if (account == null) return Status("0701", "No such player");
+			account["session"] = NewCode(32);
+			return Status("0000", "OK", new JsonObject
+			{
+				["key"] = (string)account["session"], ["inviteCode"] = (string)account["inviteCode"],
+				["presentBadge"] = 0, ["inviteCount"] = 0, ["energy"] = (string)account["energy"], ["stamina"] = (string)account["stamina"]
+			});
+		}
+
+		JsonObject TransferOut(string code)
+		{
+			JsonObject account = string.IsNullOrEmpty(code) ? null : Account("transferCode", code);
+			if (account == null) return Status("0701", "No such transfer code");
+			JsonObject items = account["items"].AsObject();
+			int tickets = items.Where(i => i.Key == "1000" || i.Key == "1001").Sum(i => (int)i.Value);
+			return Status("0000", "OK", new JsonObject
+			{
+				["userID"] = (string)account["userID"], ["friend_code"] = (string)account["friendCode"], ["nickname"] = (string)account["name"],
+				["ticket"] = tickets.ToString(), ["intimacy"] = account["intimacy"].DeepClone()
+			});
+		}
+
+		static JsonObject ItemList(JsonObject account)
+		{
+			JsonObject list = new JsonObject();
+			int i = 0;
+			foreach (var item in account["items"].AsObject().OrderBy(p => p.Key))
+				list[(i++).ToString()] = new JsonObject { ["id"] = item.Key, ["count"] = ((int)item.Value).ToString() };
+			return Status("0000", "OK", new JsonObject { ["item"] = list });
+		}
+
+		static string NewCode(int length)
+		{
+			const string chars = "ABCDEFGHJKLMNPQRSTUVWXYZabcdefghijkmnopqrstuvwxyz23456789";
+			lock (random) return new string(Enumerable.Range(0, length).Select(_ => chars[random.Next(chars.Length)]).ToArray());
+		}
+
+		/// <summary>The web pages the game's web views show; their links are the game's uniwebview:// messages.</summary>
+		string Page(string path, NameValueCollection q)
+		{
+			StringBuilder body = new StringBuilder();
+			Action<string> link = url => body.Append("<p><a href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\">" + HttpUtility.HtmlEncode(url) + "</a></p>");
+			string title;
+			if (path == "/qstatic")
+			{
+				string act = q["act"];
+				title = act == "kiyaku" ? "Terms of Use" : act == "pp" ? "Privacy Policy" : act == "credit" ? "Credits" : "Not found";
+				body.Append("<p>" + title + " of the game.</p>");
+			}
+			else if (path == "/quest")
+			{
+				title = "Stroll: area " + q["quest"];
+				link("uniwebview://Stroll?action=myroom");
+				link("uniwebview://Accounting?type=quest&item=1&tu=quest&area=" + q["quest"]);
+			}
+			else if (q["act"] == "trans")
+			{
+				title = "Data transfer";
+				if (q["fix"] == "1") body.Append("<p>The transfer is complete.</p>");
+				else if (q["step"] == "3") body.Append("<p>Your data is ready to move. Transfer code: " + (string)Account("userID", q["userID"] ?? "")?["transferCode"] + "</p>");
+				if (!string.IsNullOrEmpty(q["err"])) body.Append("<p>Error " + q["err"] + " for code " + q["code"] + "</p>");
+				link("uniwebview://InputTransferCode?inputcode=CODE&userID=" + q["userID"]);
+				link("uniwebview://DataTransfer");
+			}
+			else if (q["act"] == "romance") { title = "Romance"; link("uniwebview://Close"); }
+			else
+			{
+				JsonObject account = Account("userID", q["userID"] ?? "");
+				bool known = account != null && (string)account["session"] == q["key"];
+				title = q["reset"] == "ok" ? "Intimacy reset" : known ? "MyRoom of " + (string)account["name"] : "MyRoom";
+				if (known) body.Append("<p>Intimacy " + account["intimacy"].ToJsonString() + "</p>");
+				foreach (string message in new[] { "Scenario?character=1&scenario=", "ScenarioMap?character=2&scenario=201_01", "Stroll?action=play&area=3",
+					"Accounting?type=ticket&item=1&tu=qmp", "DataTransfer", "IntimacyReset", "IntimacyReset?character=1", "PlaySE", "MyPage", "Title", "Close" })
+					link("uniwebview://" + message);
+			}
+			return "<html><head><title>" + HttpUtility.HtmlEncode(title) + "</title></head><body><h1>" + HttpUtility.HtmlEncode(title) + "</h1>" + body + "</body></html>";
+		}
+	}
+}
