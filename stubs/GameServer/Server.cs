@@ -259,7 +259,7 @@ namespace GameServer
 			{
 				title = "Data transfer";
 				if (q["fix"] == "1") body.Append("<p>The transfer is complete.</p>");
-				else if (q["step"] == "3") body.Append("<p>Your data is ready to move. Transfer code: " + (string)Account("userID", q["userID"] ?? "")?["transferCode"] + "</p>");
+				else if (q["step"] == "3") body.Append("<p>Your data is ready to move to the new device.</p>");
 				if (!string.IsNullOrEmpty(q["err"])) body.Append("<p>Error " + q["err"] + " for code " + q["code"] + "</p>");
 				link("uniwebview://InputTransferCode?inputcode=CODE&userID=" + q["userID"]);
 				link("uniwebview://DataTransfer");
