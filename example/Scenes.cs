@@ -191,11 +191,11 @@ public static class Scenes
 		Add<Canvas>(canvas);
 		foreach (string name in new[] { "TicketDialog", "TicketConfirmationDialog", "StoreDialog", "StoreTicketConfirmationDialog" })
 		{
-			GameObject dialog = Panel(name, canvas);
+			GameObject dialog = Panel(name, canvas, false);
 			Btn("YES", dialog);
 			Btn("NO", dialog);
 		}
-		GameObject shop = Panel("ShopList", canvas);
+		GameObject shop = Panel("ShopList", canvas, false);
 		GameObject popup = Obj("PopupImage", shop);
 		Btn("Button1", popup);
 		Btn("Button2", popup);

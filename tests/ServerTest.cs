@@ -52,7 +52,7 @@ public abstract class ServerTest : PlayerTest
 		Program.Tap("FixingUI/StartButton");
 	}
 
-	protected void Until(Func<bool> condition) { Assert.True(Host.RunUntil(condition), "timed out\n" + Host.Describe() + string.Join("\n", log.Select(entry => entry.message).TakeLast(12))); }
+	protected void Until(Func<bool> condition) { Assert.True(Host.RunUntil(condition), "timed out\n" + Host.Describe() + string.Join("\n", log.Select(entry => entry.message).TakeLast(40))); }
 
 	protected void LoggedIn()
 	{

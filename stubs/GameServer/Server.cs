@@ -226,7 +226,7 @@ namespace GameServer
 		{
 			JsonObject list = new JsonObject();
 			int i = 0;
-			foreach (var item in account["items"].AsObject().OrderBy(p => p.Key))
+			foreach (var item in account["items"].AsObject())
 				list[(i++).ToString()] = new JsonObject { ["id"] = item.Key, ["count"] = ((int)item.Value).ToString() };
 			return Status("0000", "OK", new JsonObject { ["item"] = list });
 		}

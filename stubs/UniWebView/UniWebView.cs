@@ -42,7 +42,7 @@ public class UniWebView : MonoBehaviour
 	public string url = "";
 	public bool toolBarShow;
 
-	static readonly List<UniWebView> shown = new List<UniWebView>();
+	internal static readonly List<UniWebView> shown = new List<UniWebView>();
 	WWW request;
 	string fileText, fileError, page = "";
 	int requestFrame;
