@@ -47,8 +47,10 @@ public class GUIConsole : MonoBehaviour
                 log = new Log(message, stackTrace, type);
                 _logs.Add(log);
             }
-
-            log.count++;
+            else
+            {
+                log.count++;
+            }
         }
         else
         {

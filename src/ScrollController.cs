@@ -11,8 +11,7 @@ public class ScrollController : MonoBehaviour {
 	private RectTransform prefab;
 	
 	/// <summary>
-	/// These lists are never filled in this class, so the yorozu methods throw unless another
-	/// object adds nine or more entries.
+	/// Start fills these lists with each cell's Image and Text, nine of each.
 	/// </summary>
 	List<Image> yorozu_image = new List<Image>();
 	List<Text> yorozu_text = new List<Text>();
@@ -24,6 +23,8 @@ public class ScrollController : MonoBehaviour {
 		for (int i = 1; i < 10; i++) {
 			var cell = Instantiate(prefab);
 			cell.SetParent(transform, false);
+			yorozu_image.Add(cell.GetComponent<Image>());
+			yorozu_text.Add(cell.gameObject.GetComponentInChildren<Text>());
 		}
 	}
 
