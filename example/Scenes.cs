@@ -24,7 +24,7 @@ public static class Scenes
 		Host.RegisterScene("Top", Top);
 
 		Host.RegisterPrefab("Prefab/DefaultSoundManager", SoundManager);
-		Host.RegisterPrefab("Prefab/Lording_BG", LoadingPanel);
+		Host.RegisterPrefab("Prefab/Lording_BG", () => LoadingPanel("Lording_BG", null));
 		Host.RegisterPrefab("Prefab/Default/Dialog_Default2", () =>
 		{
 			GameObject dialog = Panel("Dialog_Default2", null);
@@ -286,12 +286,7 @@ public static class Scenes
 		Add<Gettest>(Obj("Gettest"));
 		Add<Animationheader>(Obj("Door", canvas));
 
-		GameObject loading = Panel("Loading", canvas);
-		Add<Image>(loading);
-		Loading_Image loadingImage = Add<Loading_Image>(loading);
-		Host.Set(loadingImage, "ParentObj", loading);
-		for (int i = 1; i <= 3; i++) { GameObject dot = Obj("Dot" + i, loading); Add<Image>(dot); Host.Set(loadingImage, "Dot" + i + "Obj", dot); }
-		Animate(loading, (0.5f, "AddDot1"), (1f, "AddDot2"), (1.5f, "AddDot3"));
+		LoadingPanel("Loading", canvas);
 	}
 
 	// ---- prefabs ----
@@ -307,9 +302,10 @@ public static class Scenes
 		return go;
 	}
 
-	static GameObject LoadingPanel()
+	/// <summary>A loading picture whose animation shows its three dots one by one.</summary>
+	static GameObject LoadingPanel(string name, GameObject parent)
 	{
-		GameObject panel = Panel("Lording_BG", null);
+		GameObject panel = Panel(name, parent);
 		Add<Image>(panel);
 		Loading_Image loading = Add<Loading_Image>(panel);
 		Host.Set(loading, "ParentObj", panel);
