@@ -62,7 +62,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
 
 		/// <summary>What the host shows of this component, or null.</summary>
 		internal virtual string Describe() { return null; }
