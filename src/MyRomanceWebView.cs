@@ -607,7 +607,7 @@ public class MyRomanceWebView : MonoBehaviour
                 Button_Manager.button_switch = false;
                 BakumatsuManager.Instance.Tap_effect();
 
-            WebAPI.Session = null;
+            WebAPI.Session = string.Empty;
                 SceneManager.LoadScene("Start");
 
                 Destroy(WebAPI.error_dialog);

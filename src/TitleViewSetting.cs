@@ -171,6 +171,7 @@ public class TitleViewSetting : MonoBehaviour
 
 		//WebAPIのstart処理を行い、
 		//sessionIdを生成した上で、USERDATA取得まで出来てればスタート処理行ける
+		WebAPI.Session = String.Empty;
 		WebAPI.Instance.OnstartClicked();
 		
 		//sessionが取得できるまで待ち

@@ -1142,7 +1142,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 				}
 				// OK clears the session and returns to the Start scene. It only acts while
 				// Button_Manager.button_switch is true, which blocks a double tap.
-				Session = null;
+				Session = string.Empty;
 				Application.LoadLevel ("Start");
 				Destroy (error_dialog);
 			});
@@ -1198,7 +1198,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 				}else{
 					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect ();
 				}
-				Session = null;
+				Session = string.Empty;
 				Application.LoadLevel ("Start");
 				Destroy (error_dialog);
 			});
@@ -1254,7 +1254,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 				}else{
 					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect ();
 				}
-				Session = null;
+				Session = string.Empty;
 				Application.LoadLevel ("Start");
 				Destroy (error_dialog);
 			});

@@ -79,7 +79,7 @@ public class LoginTests : ServerTest
 	}
 
 	[Fact]
-	public void ErrorDialogOpensUnderTheScenesCanvasAndItsOkReturnsToStart()
+	public void ErrorDialogOpensUnderTheScenesCanvasAndItsOkReturnsToStartForANewLogin()
 	{
 		string live = Environment.GetEnvironmentVariable("GAME_SERVER");
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
@@ -106,9 +106,16 @@ public class LoginTests : ServerTest
 			Host.Run(0.6f);
 			Program.Tap("Dialog_Default_OK");
 			Until(() => Application.loadedLevelName == "Start");
-			Assert.Null(WebAPI.Session);
-			WebAPI.Session = string.Empty;
 		}
+		RegisteredDevice();
+		Host.Run(2.1f);
+		Host.Pause(true);
+		Host.Pause(false);
+		Assert.False(Host.RunUntil(() => ErrorText() != null, 1));
+		Program.Tap("FixingUI/StartButton");
+		Until(() => Application.loadedLevelName == "MyRoom");
+		Assert.Equal((string)SeedAccount["session"], WebAPI.Session);
+		Assert.Null(ErrorText());
 	}
 
 	[Fact]

@@ -169,6 +169,11 @@ public class WebViewTests : ServerTest
 		Host.Step();
 		Assert.Equal("Start", Application.loadedLevelName);
 		Assert.True(InputOn);
+		Host.Run(2.1f);
+		Program.Tap("FixingUI/StartButton");
+		Until(() => Application.loadedLevelName == "MyRoom");
+		Assert.Equal((string)SeedAccount["session"], WebAPI.Session);
+		Assert.Null(ErrorText());
 
 		Host.Load("MyRoom");
 		Until(() => UniWebView.Shown != null);
