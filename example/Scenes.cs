@@ -123,6 +123,7 @@ public static class Scenes
 		GameObject camera = Obj("Main Camera");
 		camera.tag = "MainCamera";
 		Add<Camera>(camera);
+		Add<Canvas>(Panel("WebViewCanvas", null));
 		Input();
 
 		GameObject context = Obj("TitleContext");

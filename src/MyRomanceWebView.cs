@@ -433,6 +433,7 @@ public class MyRomanceWebView : MonoBehaviour
 
     void TouchSound()
     {
+        BakumatsuManager.Instance.Tap_effect();
     }
 
     /// <summary>
@@ -617,11 +618,18 @@ public class MyRomanceWebView : MonoBehaviour
 
     /// <summary>
     /// Only the view this component owns may close; its reference is cleared so the next tap builds
-    /// a new one.
+    /// a new one, and scene input is turned on again as the Close message does.
     /// </summary>
     bool OnWebViewShouldClose(UniWebView webView) {
         if (webView == _webView) {
             _webView = null;
+            var eventSyste_sc = FindObjectOfType<EventSystem>();
+            if (eventSyste_sc != null)
+            {
+                eventSyste_sc.enabled = true;
+            }
+
+            DestroyObject(webViewGameObject);
             return true;
         }
         return false;

@@ -124,7 +124,10 @@ public class WebViewTests : ServerTest
 		view.SendFromPage("uniwebview://Stroll?action=myroom");
 		Until(() => view.Page.Contains("MyRoom of Sakura"));
 		Assert.Equal("bgm_title", PlayingBgm());
+		Host.Run(0.4f);
+		Assert.DoesNotContain(DefaultSoundManager.Instance.gameObject.GetComponents<AudioSource>(), s => s.isPlaying && !s.loop);
 		view.SendFromPage("uniwebview://PlaySE");
+		Assert.Equal("se_tap", DefaultSoundManager.Instance.gameObject.GetComponents<AudioSource>().Single(s => s.isPlaying && !s.loop).clip.name);
 		view.SendFromPage("uniwebview://Close");
 		Host.Step();
 		Assert.True(InputOn);
@@ -153,7 +156,7 @@ public class WebViewTests : ServerTest
 	}
 
 	[Fact]
-	public void ScenarioMessageTitleMessageAndAFailedLoad()
+	public void ScenarioMessageTitleMessageBackButtonAndAFailedLoad()
 	{
 		LoggedIn();
 		Until(() => UniWebView.Shown != null);
@@ -174,6 +177,11 @@ public class WebViewTests : ServerTest
 		Until(() => Application.loadedLevelName == "MyRoom");
 		Assert.Equal((string)SeedAccount["session"], WebAPI.Session);
 		Assert.Null(ErrorText());
+		Until(() => UniWebView.Shown != null);
+		UniWebView.Shown.RequestClose();
+		Host.Step();
+		Assert.Null(UniWebView.Shown);
+		Assert.True(InputOn);
 
 		Host.Load("MyRoom");
 		Until(() => UniWebView.Shown != null);
@@ -187,6 +195,23 @@ public class WebViewTests : ServerTest
 		Program.Tap("Dialog_Default_OK");
 		Host.Step();
 		Assert.Equal("Start", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TitleTransferViewWithNoNetworkShowsTheConnectionDialog()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
+		TitleShown();
+		Program.Tap("DateTransfer/Open");
+		Until(() => ErrorText() != null);
+		Assert.Equal("Error occurred. \n There is a problem connecting to the Internet.", ErrorText());
+		Assert.True(InputOn);
+		Host.Run(0.6f);
+		Program.Tap("Dialog_Default_OK");
+		Host.Step();
+		Assert.Null(ErrorText());
+		Assert.Equal("Start", Application.loadedLevelName);
+		NoExceptionLogged();
 	}
 
 	[Fact]
