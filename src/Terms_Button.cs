@@ -31,8 +31,7 @@ public class Terms_Button : MonoBehaviour
 
 			//連打防止のフラグ初期化
 			if (!Button_Manager.button_switch) {
-				// This early return leaves touchFlg false, so Terms and Privacy stay dead until
-				// something resets this instance's touchFlg.
+				touchFlg = true;
 				return;
 			} else {
 				Button_Manager.button_switch = false;
@@ -65,7 +64,7 @@ public class Terms_Button : MonoBehaviour
 	
 			//連打防止のフラグ初期化
 			if (!Button_Manager.button_switch) {
-				// As in Terms, returning here leaves touchFlg false for later taps.
+				touchFlg = true;
 				return;
 			} else {
 				Button_Manager.button_switch = false;

@@ -28,7 +28,6 @@ public class WebViewTests : ServerTest
 		Assert.Equal("terms_of_use_title", canvas.transform.Find("BackGround/WebVIew_title").GetComponent<Image>().sprite.name);
 		Until(() => UniWebView.Shown != null && UniWebView.Shown.Page.Contains("Terms of Use"));
 		Assert.Equal("https://night.example/qstatic?act=kiyaku", UniWebView.Shown.url);
-		Assert.False(GameObject.Find("TermsDialog").GetComponent<Terms_Button>().touchFlg);
 
 		Host.Run(0.6f);
 		Program.Tap("terms_ok");
@@ -36,12 +35,17 @@ public class WebViewTests : ServerTest
 		Assert.Empty(Host.FindAll<WebView>());
 		Host.Run(0.6f);
 		Program.Tap("FixingUI/PrivacyButton");
-		Assert.Empty(Host.FindAll<WebView>());
-
-		GameObject.Find("TermsDialog").GetComponent<Terms_Button>().touchFlg = true;
-		Program.Tap("FixingUI/PrivacyButton");
+		Program.Tap("FixingUI/TermsButton");
+		Assert.Single(Host.FindAll<WebView>());
 		Assert.Equal("privacy_policy_title", GameObject.Find("WebVIew_title").GetComponent<Image>().sprite.name);
 		Until(() => UniWebView.Shown != null && UniWebView.Shown.Page.Contains("Privacy Policy"));
+
+		Host.Run(0.6f);
+		Program.Tap("terms_ok");
+		Host.Step();
+		Host.Run(0.6f);
+		Program.Tap("FixingUI/TermsButton");
+		Until(() => UniWebView.Shown != null && UniWebView.Shown.Page.Contains("Terms of Use"));
 		NoExceptionLogged();
 	}
 
