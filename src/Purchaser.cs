@@ -323,6 +323,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
         // A product purchase attempt did not succeed. Check failureReason for more detail. Consider sharing 
         // this reason with the user to guide their troubleshooting actions.
         Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
+        // No receipt follows, so the pre-buy and the receipt wait that BakumatsuManager started for
+        // this purchase end here, and a later purchase waits for its own.
+        BakumatsuManager.Instance.StopAllCoroutines();
+        WebAPI.prebuy_bool = false;
     }
 
     /// <summary>

@@ -152,17 +152,29 @@ public class TicketTests : ServerTest
 	}
 
 	[Fact]
-	public void ReceiptFormAndAFailedReceiptCheck()
+	public void ADeclinedPurchaseLeavesNothingWaitingForALaterPaidOne()
+	{
+		LoggedIn();
+		BakumatsuManager.ticket_count = 0;
+		ToGate(3, "tsv_301", "303_01");
+		Until(() => Shown("StoreDialog"));
+		Program.Tap("StoreDialog/YES");
+		Program.Tap("PopupImage/Button2");
+		Until(() => log.Any(entry => entry.message.StartsWith("OnPurchaseFailed")));
+		Host.Run(0.6f);
+		UnityPurchasing.ApproveNextPurchaseForTest();
+		Program.Tap("PopupImage/Button1");
+		Until(() => Shown("TicketDialog"));
+		Assert.False(Host.RunUntil(() => log.Any(entry => entry.message == "Error_Dialog"), 1));
+		Assert.Equal(5, Items("1000"));
+		Assert.Single(WebAPI.storetime, line => line.EndsWith("    3tickets bundle"));
+	}
+
+	[Fact]
+	public void AFailedReceiptCheckShowsThePurchaseError()
 	{
 		LoggedIn();
 		WebAPI api = WebAPI.Instance;
-		BakumatsuManager.ticket_pool = 3;
-		BakumatsuManager.receipt = "receipt-data-from-the-store";
-		api.StartCoroutine(api.PreBuyEnergy("1000", 3, "com.example.game.ticket3"));
-		api.StartCoroutine(api.Receipt());
-		Until(() => WebAPI.storetime.Count == 1);
-		Assert.Equal(5, Items("1000"));
-
 		UnityPurchasing.ApproveNextPurchaseForTest();
 		Purchaser.Instance.BuyProductID("1");
 		Until(() => !string.IsNullOrEmpty(BakumatsuManager.gpSig));
@@ -171,7 +183,7 @@ public class TicketTests : ServerTest
 		api.StartCoroutine(api.Receipt2());
 		Until(() => ErrorText() != null);
 		Assert.Equal("Error occurred.\nFailed to purchase the ticket.", ErrorText());
-		Assert.Single(WebAPI.storetime);
+		Assert.Empty(WebAPI.storetime);
 	}
 
 	[Fact]

@@ -7,6 +7,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -23,7 +24,10 @@ namespace GameServer
 
 		readonly HttpListener listener = new HttpListener();
 		readonly JsonObject data;
-		readonly Dictionary<string, (JsonObject account, string item, int count)> purchases = new Dictionary<string, (JsonObject, string, int)>();
+		readonly Dictionary<string, (JsonObject account, string item, int count, string product)> purchases = new Dictionary<string, (JsonObject, string, int, string)>();
+		/// <summary>Receipts that passed the check, by what cmpBuyEnergy gets as its receipt, until they complete a purchase.</summary>
+		readonly Dictionary<string, (JsonObject account, string product)> paid = new Dictionary<string, (JsonObject, string)>();
+		readonly HashSet<string> checkedOrders = new HashSet<string>();
 
 		public static int Main(string[] args)
 		{
@@ -165,20 +169,49 @@ namespace GameServer
 					int count;
 					if (!int.TryParse(q["count"], out count) || string.IsNullOrEmpty(q["itemId"])) return Status("9900", "Bad purchase");
 					string purchaseId = NewCode(16);
-					purchases[purchaseId] = (account, q["itemId"], count);
+					purchases[purchaseId] = (account, q["itemId"], count, q["pId"]);
 					return Status("0000", "OK", new JsonObject { ["purchaseId"] = purchaseId });
 				case "receiptCheckIAB":
-					return string.IsNullOrEmpty(q["signedData"]) || string.IsNullOrEmpty(q["signature"]) ? Status("9801", "Payment not completed") : Status("0000", "Receipt accepted");
+					return CheckReceipt(account, q["signedData"], q["signature"], null);
 				case "receiptCheck":
-					return string.IsNullOrEmpty(q["receiptData"]) ? Status("9801", "Payment not completed") : Status("0000", "Receipt accepted");
+					return CheckReceipt(account, null, null, q["receiptData"] ?? "");
 				case "cmpBuyEnergy":
 					if (!purchases.TryGetValue(q["purchaseId"] ?? "", out var purchase) || purchase.account != account) return Status("9800", "No such purchase");
+					if (!paid.TryGetValue(q["receipt"] ?? "", out var receipt) || receipt.account != account || receipt.product != purchase.product) return Status("9801", "Payment not completed");
 					purchases.Remove(q["purchaseId"]);
+					paid.Remove(q["receipt"]);
 					items[purchase.item] = (items.ContainsKey(purchase.item) ? (int)items[purchase.item] : 0) + purchase.count;
 					return Status("0000", "Purchase completed");
 				default:
 					return Status("9900", "Unknown act " + act);
 			}
+		}
+
+		/// <summary>Accepts only what the store stand-in produced for a paid purchase: data signed as it signs
+		/// (the SHA-256 of the data, in hex), naming the product of an open pre-buy of this account,
+		/// and each order once. A whole receipt holds the data and the signature in its Payload. The receipt
+		/// is then kept for cmpBuyEnergy (by its purchase token for Google Play's data and signature).</summary>
+		JsonObject CheckReceipt(JsonObject account, string data, string signature, string receipt)
+		{
+			try
+			{
+				if (receipt != null)
+				{
+					JsonNode payload = JsonNode.Parse((string)JsonNode.Parse(receipt)["Payload"]);
+					data = (string)payload["json"];
+					signature = (string)payload["signature"];
+				}
+				JsonNode order = JsonNode.Parse(data);
+				string product = (string)order["productId"];
+				if (signature == Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(data)))
+					&& purchases.Values.Any(p => p.account == account && p.product == product) && checkedOrders.Add((string)order["orderId"]))
+				{
+					paid[receipt ?? (string)order["purchaseToken"]] = (account, product);
+					return Status("0000", "Receipt accepted");
+				}
+			}
+			catch (Exception) { }
+			return Status("9801", "Payment not completed");
 		}
 
 		JsonObject Register(string name)

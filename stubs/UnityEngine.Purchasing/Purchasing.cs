@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP, a billing service: initialisation answers with the configured products a
 // frame later (store-specific id = the GooglePlay id), and every purchase is declined (unpaid).
-// Only a test's own call to UnityPurchasing.ApproveNextPurchaseForTest lets one purchase pay.
+// Only a test's own call to UnityPurchasing.ApproveNextPurchaseForTest lets one purchase pay; its
+// receipt is signed with the SHA-256 of its data in hex, which the server stand-in checks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,7 +134,7 @@ namespace UnityEngine.Purchasing
 			string data = JsonSerializer.Serialize(new Dictionary<string, object> {
 				{ "orderId", transaction }, { "productId", product.definition.storeSpecificId },
 				{ "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() }, { "purchaseToken", Guid.NewGuid().ToString("N") } });
-			string signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(data)));
+			string signature = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(data)));
 			string payload = JsonSerializer.Serialize(new Dictionary<string, string> { { "json", data }, { "signature", signature } });
 			product.receipt = JsonSerializer.Serialize(new Dictionary<string, string> { { "Store", GooglePlay.Name }, { "TransactionID", transaction }, { "Payload", payload } });
 			Engine.nextFrame.Add(() => listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product }));

@@ -100,6 +100,8 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
 
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Engine.invokes.Add(new Engine.Invoke { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
