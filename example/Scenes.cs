@@ -10,8 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-	public static readonly string[] BuildOrder = { "Boot", "Start", "TicketCheck", "ScenarioPart", "MyRoom", "Opening", "Empty", "Top" };
-
 	public static void Register()
 	{
 		Host.RegisterScene("Boot", () => Add<RootObjScript>(Obj("RootObj")));

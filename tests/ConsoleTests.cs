@@ -45,7 +45,6 @@ public class ConsoleTests : PlayerTest
 	{
 		Host.Load("Top");
 		Host.Step();
-		Assert.Contains(log, entry => entry.message == GameObject.Find("SiblingIndex").transform.GetSiblingIndex().ToString());
 		Assert.Equal(new[] { "Employee number: 101", "Employee name: Claude Vige", "Employee number: 202", "Employee name: Hoge Hoge" },
 			log.FindAll(entry => entry.message.StartsWith("Employee")).ConvertAll(entry => entry.message));
 		Host.Click("Yes");

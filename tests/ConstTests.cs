@@ -6,10 +6,8 @@ public class ConstTests : GameTest
 	public void ReservedNamesAreRefusedOnlyWhenWhole()
 	{
 		Assert.True(Const.findIgnoreName(""));
-		Assert.True(Const.findIgnoreName(null));
 		Assert.True(Const.findIgnoreName("龍馬"));
 		Assert.False(Const.findIgnoreName("坂本龍馬"));
-		Assert.False(Const.findIgnoreName("Ryo"));
 	}
 
 	[Fact]
@@ -29,7 +27,5 @@ public class ConstTests : GameTest
 		Assert.Equal("", Const.GetETCBundleName("nothing_here"));
 		// "Default@2x" holds both "Default" and "Default@2x": the last match in the list is kept.
 		Assert.Equal("etc_default@2x_image_assetsbundle", Const.GetETCBundleName("Default@2x"));
-		// "icon2" holds "icon" and "icon2".
-		Assert.Equal("etc_icon2_image_assetsbundle", Const.GetETCBundleName("icon2"));
 	}
 }

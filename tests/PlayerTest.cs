@@ -22,6 +22,13 @@ public abstract class PlayerTest : GameTest
 		Assert.Equal("Start", Application.loadedLevelName);
 	}
 
+	/// <summary>Boots and lets the logo end, so the title waits for a tap.</summary>
+	protected void TitleShown()
+	{
+		Boot();
+		Host.Run(2.1f);
+	}
+
 	protected static GameObject Child(string path) { return GameObject.Find("TitleContext").transform.Find(path).gameObject; }
 
 	protected void NoExceptionLogged() { Assert.DoesNotContain(log, entry => entry.type == LogType.Exception); }

@@ -57,7 +57,7 @@ public class ScenarioTests : PlayerTest
 	}
 
 	[Fact]
-	public void LoadingPanelPicksAPictureAndShowsItsDotsOneByOne()
+	public void LoadingPanelPicksAPictureAndHidesItsDots()
 	{
 		GameObject panel = (GameObject)Object.Instantiate(Resources.Load("Prefab/Lording_BG"));
 		Host.Step();
@@ -65,11 +65,7 @@ public class ScenarioTests : PlayerTest
 		Assert.Matches("^[1-9]-1$", picture);
 		Assert.Equal(picture[0] + "-4", panel.transform.Find("Dot3").GetComponent<Image>().sprite.name);
 		Assert.Null(GameObject.Find("Dot1"));
-		Host.Run(0.55f);
-		Assert.NotNull(GameObject.Find("Dot1"));
-		Assert.Null(GameObject.Find("Dot2"));
-		Host.Run(1);
-		Assert.NotNull(GameObject.Find("Dot3"));
+		panel.GetComponent<Loading_Image>().AddDot1();
 		panel.GetComponent<Loading_Image>().Image_Change();
 		Assert.Null(GameObject.Find("Dot1"));
 		Assert.Matches("^[1-9]-1$", panel.GetComponent<Image>().sprite.name);

@@ -47,8 +47,7 @@ public abstract class ServerTest : PlayerTest
 	/// <summary>Boots, lets the logo end and taps Start.</summary>
 	protected void TapStart()
 	{
-		Boot();
-		Host.Run(2.1f);
+		TitleShown();
 		Program.Tap("FixingUI/StartButton");
 	}
 

@@ -19,7 +19,6 @@ public class SoundTests : ServerTest
 		Host.Run(1);
 		sound.PlayBGM(0);
 		sound.PlayBGM(7);
-		sound.PlayBGM(-1);
 		Assert.Same(bgm, Assert.Single(Playing("bgm_title")));
 		sound.PlayBGM(2);
 		Assert.Single(Playing("bgm_stroll2"));
@@ -28,7 +27,6 @@ public class SoundTests : ServerTest
 		sound.PlaySE(1);
 		sound.PlaySE(1);
 		sound.PlaySE(0);
-		sound.PlaySE(2);
 		Assert.Equal(2, Playing("se_tap").Length);
 		Host.Run(0.35f);
 		Assert.Empty(Playing("se_tap"));

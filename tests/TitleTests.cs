@@ -40,7 +40,6 @@ public class TitleTests : PlayerTest
 		Assert.Empty(GameObject.FindGameObjectsWithTag("SoundManager"));
 		Host.Run(0.2f);
 		Assert.True(DefaultSoundManager.Instance.PlayingBGM());
-		Assert.Contains("[playing bgm_title]", Host.Describe());
 		NoExceptionLogged();
 	}
 

@@ -10,12 +10,6 @@ public class TransferTests : ServerTest
 {
 	string Csv { get { return File.ReadAllText(Path.Combine(dataPath, "intimacy.csv")).Replace("\r", ""); } }
 
-	void TitleShown()
-	{
-		Boot();
-		Host.Run(2.1f);
-	}
-
 	[Fact]
 	public void TitleTransferDialogTakesTheAccountOver()
 	{

@@ -8,12 +8,6 @@ using Xunit;
 
 public class WebViewTests : ServerTest
 {
-	void TitleShown()
-	{
-		Boot();
-		Host.Run(2.1f);
-	}
-
 	static bool InputOn { get { return UnityEngine.Object.FindObjectOfType<EventSystem>().enabled; } }
 
 	[Fact]

@@ -35,7 +35,7 @@ namespace GameServer
 			string seed = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "seed.json");
 			using (Server server = new Server(port, seed))
 			{
-				Console.WriteLine("Game server on http://127.0.0.1:" + port + "/ with " + seed + " (Enter or end of input stops it)");
+				Console.WriteLine("Game server on http://127.0.0.1:" + port + "/ with " + seed + (Console.IsInputRedirected ? " (input is redirected: it runs until it is stopped)" : " (Enter stops it)"));
 				Console.ReadLine();
 				if (Console.IsInputRedirected) Thread.Sleep(Timeout.Infinite);
 			}

@@ -9,8 +9,8 @@ using System.Net;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-public enum UniWebViewOrientation { Portrait, LandScape }
-public enum UniWebViewTransitionEdge { None, Top, Left, Bottom, Right }
+public enum UniWebViewOrientation { Portrait }
+public enum UniWebViewTransitionEdge { None }
 
 public struct UniWebViewEdgeInsets
 {

@@ -32,11 +32,11 @@ namespace UnityEngine.Purchasing
 	public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
 	public interface IPurchasingModule { }
 
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum FakeStoreUIMode { Default, StandardUser, DeveloperUser }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum ProductType { Consumable }
+	public enum FakeStoreUIMode { StandardUser }
+	public enum PurchaseProcessingResult { Complete }
+	public enum InitializationFailureReason { }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public static class AppleAppStore { public const string Name = "AppleAppStore"; }
 	public static class GooglePlay { public const string Name = "GooglePlay"; }

@@ -27,7 +27,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7, Layout = 8 }
+	public enum EventType { Repaint, Layout }
 
 	public class Event
 	{
