@@ -123,9 +123,9 @@ public class WebViewTests : ServerTest
 		Until(() => view.Page.Contains("MyRoom of Sakura"));
 		Assert.Equal("bgm_title", PlayingBgm());
 		Host.Run(0.4f);
-		Assert.DoesNotContain(DefaultSoundManager.Instance.gameObject.GetComponents<AudioSource>(), s => s.isPlaying && !s.loop);
+		Assert.Empty(Playing(false));
 		view.SendFromPage("uniwebview://PlaySE");
-		Assert.Equal("se_tap", DefaultSoundManager.Instance.gameObject.GetComponents<AudioSource>().Single(s => s.isPlaying && !s.loop).clip.name);
+		Assert.Equal("se_tap", Playing(false).Single());
 		view.SendFromPage("uniwebview://Close");
 		Host.Step();
 		Assert.True(InputOn);
@@ -148,10 +148,13 @@ public class WebViewTests : ServerTest
 		NoExceptionLogged();
 	}
 
-	string PlayingBgm()
+	/// <summary>The clips playing on the looping (music) or the one-shot (sound effect) sources.</summary>
+	static string[] Playing(bool loop)
 	{
-		return DefaultSoundManager.Instance.gameObject.GetComponents<AudioSource>().Where(s => s.isPlaying && s.loop).Select(s => s.clip.name).Single();
+		return DefaultSoundManager.Instance.gameObject.GetComponents<AudioSource>().Where(s => s.isPlaying && s.loop == loop).Select(s => s.clip.name).ToArray();
 	}
+
+	static string PlayingBgm() { return Playing(true).Single(); }
 
 	[Fact]
 	public void ScenarioMessageTitleMessageBackButtonAndAFailedLoad()
