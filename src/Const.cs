@@ -771,20 +771,20 @@ public class Const : MonoBehaviour {
 	
 	/// <summary>
 	/// Substrings searched by GetETCBundleName. An entry contained in another ("icon" in "icon2")
-	/// causes a duplicate-match error.
+	/// causes a duplicate-match error; the last match wins, so the shorter entry stands first.
 	/// </summary>
 	public static string[] etc_image_assetsbundle = new string[] {
 		"Bkmt_L00",
 		
-		"Default-568h@2x",
 		"Default",
+		"Default-568h@2x",
 		"Default@2x",
 		
 		"Effect",
 
+		"icon",
 		"icon-60@2x",
 		"icon-72@2x",
-		"icon",
 		"icon2",
 		"icon_ipad",
 		"official_rogo",

@@ -103,7 +103,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
-            if (gameobject == fade_obj[i].name)
+            if (fade_obj[i] != null && gameobject == fade_obj[i].name)
             {
                 fadeAlpha[i] = 1;
                 alpha_bool[i] = true;
@@ -138,7 +138,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
-            if (gameobject == fade_obj[i].name)
+            if (fade_obj[i] != null && gameobject == fade_obj[i].name)
             {
                 fadeAlpha[i] = 1;
                 alpha_bool[i] = true;
@@ -171,7 +171,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
-            if (gameobject == fade_obj[i].name)
+            if (fade_obj[i] != null && gameobject == fade_obj[i].name)
             {
                 fadeAlpha[i] = 0;
                 alpha_bool[i] = true;
@@ -200,7 +200,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
-            if (gameobject == fade_obj[i].name)
+            if (fade_obj[i] != null && gameobject == fade_obj[i].name)
             {
                 fadeAlpha[i] = 0;
                 alpha_bool[i] = true;

@@ -73,9 +73,9 @@ public class GetAppVersionUtils : MonoBehaviour
         char[] charSplit = { '.' };
         string[] parts = bundleVersion.Split(charSplit);
 
-        // Only the patch number is padded to three digits: "1.2.3" gives "12003", and "1.10.5"
-        // gives 110005.
-        string wk = parts[0] + parts[1] + string.Format("{0:D3}", int.Parse(parts[2]));
+        // The minor and patch numbers are padded to three digits: "1.2.3" gives 1002003, and
+        // "1.10.5" gives 1010005.
+        string wk = parts[0] + string.Format("{0:D3}", int.Parse(parts[1])) + string.Format("{0:D3}", int.Parse(parts[2]));
         return int.Parse(wk);
     }
 

@@ -21,15 +21,17 @@ public class LocalHTMLSceneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An existing "WebView" object is reused, but each call adds another UniWebView component to
-	/// it.
+	/// An existing "WebView" object and its UniWebView component are reused.
 	/// </summary>
 	private UniWebView CreateWebView() {
 		GameObject webObj = GameObject.Find("WebView");
 		if (webObj == null) {
 			webObj = new GameObject("WebView");
 		}
-		UniWebView webView = webObj.AddComponent<UniWebView>();
+		UniWebView webView = webObj.GetComponent<UniWebView>();
+		if (webView == null) {
+			webView = webObj.AddComponent<UniWebView>();
+		}
 		webView.toolBarShow = true;
 		return webView;
 	}

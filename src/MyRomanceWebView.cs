@@ -727,7 +727,7 @@ public class MyRomanceWebView : MonoBehaviour
     public static void ReloadQuest(string url)
     {
 
-        UniWebView qWebview = new UniWebView();
+        UniWebView qWebview = BakumatsuManager._questWebView;
 		Debug.Log("WebView再読み込み");
         qWebview.url = url;
         qWebview.Reload();

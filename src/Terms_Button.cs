@@ -121,6 +121,7 @@ public class Terms_Button : MonoBehaviour
 		privacyDialogObj.SetActive (true);
 
 		//プライバシーダイアログのYes
+		GameObject.Find ("Privacy_Dialog_YES").GetComponent<Button> ().onClick.RemoveAllListeners ();
 		GameObject.Find ("Privacy_Dialog_YES").GetComponent<Button> ().onClick.AddListener (delegate () {
 			//タップエフェクト
 			BakumatsuManager.Instance.Tap_effect ();
@@ -135,6 +136,7 @@ public class Terms_Button : MonoBehaviour
 		});
 
 		//プライバシーダイアログのNo
+		GameObject.Find ("Privacy_Dialog_NO").GetComponent<Button> ().onClick.RemoveAllListeners ();
 		GameObject.Find ("Privacy_Dialog_NO").GetComponent<Button> ().onClick.AddListener (delegate() {
 			//タップエフェクト
 			BakumatsuManager.Instance.Tap_effect ();

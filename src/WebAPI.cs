@@ -388,7 +388,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 					if (item [cnt] == "cntMax") {
 						// The cntMax field is numeric in the JSON, so its value is read with .n.
 						// The other fields are strings.
-						childList.Add (json ["piece"] [id] [item [cnt]].n.ToString ());
+						childList.Add (json ["piece"] [id.ToString ()] [item [cnt]].n.ToString ());
 					} else {
 						childList.Add (json ["piece"] [id.ToString ()] [item [cnt]].str);
 						Debug.Log (item [cnt] + "  :" + json ["piece"] [id.ToString ()] [item [cnt]].str);
@@ -477,8 +477,8 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 	for (int i = 0; i < json.Count; i++) {
 		Debug.Log (json [i].ToString());
 		CharacterInfo caraInfo = new CharacterInfo();
-		caraInfo.id=json [i] ["id"].ToString();	
-		caraInfo.name=json [i] ["name"].ToString();	
+		caraInfo.id=json [i] ["id"].str;	
+		caraInfo.name=json [i] ["name"].str;	
 		char_list.Add(json.keys [i].ToString(),caraInfo);
 	}
 		// An empty master list is treated as an error. Otherwise, nothing marks this call as

@@ -132,21 +132,25 @@ public class WebView : MonoBehaviour
 		if (GameObject.Find("credits"))
 		{
 
-				// This runs during Start itself. If the gate is closed, Start returns here and the
-				// terms_ok wiring below never happens.
-				SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
-
-				if(!Button_Manager.button_switch){
-					return;
-				}
-
-					Button_Manager.button_switch = false;
-
-
 			if (GameObject.Find("credits"))
 			{
 				GameObject.Find("credits").GetComponent<Button>().onClick.AddListener(() => {
 
+					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+
+					if(!Button_Manager.button_switch){
+						return;
+					}
+
+					Button_Manager.button_switch = false;
+
+					// A view closed with the back button is gone; the credits open in a new one.
+					if (_webView == null) {
+						_webView = gameObject.AddComponent<UniWebView>();
+						_webView.OnLoadComplete += OnLoadComplete;
+						_webView.OnWebViewShouldClose += OnWebViewShouldClose;
+						_webView.InsetsForScreenOreitation += InsetsForScreenOreitation;
+					}
 					_webView.url = domainChk()+"/qstatic?act=credit";
 					_webView.Load();
 					_webView.Show();

@@ -27,5 +27,6 @@ public class ConstTests : GameTest
 		Assert.Equal("", Const.GetETCBundleName("nothing_here"));
 		// "Default@2x" holds both "Default" and "Default@2x": the last match in the list is kept.
 		Assert.Equal("etc_default@2x_image_assetsbundle", Const.GetETCBundleName("Default@2x"));
+		Assert.Equal("etc_icon-60@2x_image_assetsbundle", Const.GetETCBundleName("icon-60@2x"));
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using bakumatsu.api;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,12 @@ public class LoginTests : ServerTest
 	[Fact]
 	public void RegisteredPlayerLogsInThroughToMyRoom()
 	{
+		// Each piece is read under its own key, whatever order the server lists them in.
+		JsonObject pieces = SeedAccount["pieces"].AsObject();
+		JsonNode first = pieces["0"];
+		pieces.Remove("0");
+		pieces["0"] = first;
+		pieces["1"]["cntMax"] = 7;
 		LoggedIn();
 		Assert.Equal((string)SeedAccount["session"], WebAPI.Session);
 		Assert.Equal(3, BakumatsuManager.ticket_count);
@@ -20,6 +27,7 @@ public class LoginTests : ServerTest
 		Assert.Equal(3, WebAPI.shop_list[1].cnt);
 		Assert.Equal(new[] { "0", "0", "0" }, WebAPI.piece_list[2]);
 		Assert.Equal("5", WebAPI.piece_list[0][2]);
+		Assert.Equal(new[] { "2", "1", "7" }, WebAPI.piece_list[1]);
 		Host.Step(2);
 		Assert.Contains(log, entry => entry.message == "OnInitialized: PASS");
 		NoExceptionLogged();

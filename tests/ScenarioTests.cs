@@ -53,6 +53,15 @@ public class ScenarioTests : PlayerTest
 		Host.Run(0.6f);
 		Assert.Equal(1, face.color.a);
 		Assert.Equal(1, GameObject.Find("BG2").GetComponent<SpriteRenderer>().color.a);
+
+		// A scene without one of the six sprites still fades the others.
+		Object.Destroy(GameObject.Find("char2"));
+		Host.Step(2);
+		done = false;
+		fade.Fade_Anim_OUT(0.5f, "face", () => done = true);
+		Host.Run(0.6f);
+		Assert.True(done);
+		Assert.Equal(0, face.color.a);
 		NoExceptionLogged();
 	}
 

@@ -72,6 +72,8 @@ public class WebViewTests : ServerTest
 	public void ConsentPanelFadesToTheOpening()
 	{
 		TitleShown();
+		// The panel opens right after a tap that closed the shared switch.
+		Program.Tap("TermsDialog/NO");
 		Program.Tap("FixingUI/TermsPanelButton");
 		Host.Step();
 		Host.Run(0.6f);
@@ -81,6 +83,13 @@ public class WebViewTests : ServerTest
 
 		Program.Tap("credits");
 		Until(() => UniWebView.Shown != null && UniWebView.Shown.Page.Contains("Credits"));
+		UniWebView.Shown.RequestClose();
+		Host.Step();
+		Assert.Null(UniWebView.Shown);
+		Host.Run(0.6f);
+		Program.Tap("credits");
+		Until(() => UniWebView.Shown != null && UniWebView.Shown.Page.Contains("Credits"));
+		Host.Run(0.6f);
 		Program.Tap("terms_privacy");
 		Assert.Equal("https://game.example/qstatic?act=pp", WebAPI._url);
 		Host.Run(0.6f);
@@ -119,6 +128,8 @@ public class WebViewTests : ServerTest
 		view.SendFromPage("uniwebview://Stroll?action=play&area=3");
 		Until(() => view.Page.Contains("Stroll: area 3"));
 		Assert.StartsWith("bgm_stroll", PlayingBgm());
+		MyRomanceWebView.ReloadQuest("https://night.studio.example/quest?quest=5");
+		Until(() => view.Page.Contains("Stroll: area 5"));
 		view.SendFromPage("uniwebview://Stroll?action=myroom");
 		Until(() => view.Page.Contains("MyRoom of Sakura"));
 		Assert.Equal("bgm_title", PlayingBgm());
@@ -231,7 +242,7 @@ public class WebViewTests : ServerTest
 		Until(() => UniWebView.Shown != null && UniWebView.Shown.Page.Contains("Hello from StreamingAssets"));
 		Program.Tap("LoadFromText");
 		Until(() => UniWebView.Shown.Page.Contains("Hello from a string"));
-		Assert.Equal(2, GameObject.Find("WebView").GetComponents<UniWebView>().Length);
+		Assert.Single(GameObject.Find("WebView").GetComponents<UniWebView>());
 		NoExceptionLogged();
 	}
 }

@@ -130,13 +130,10 @@ namespace GameServer
 			switch (act)
 			{
 				case "playerData":
-					JsonObject pieces = new JsonObject();
-					JsonArray list = account["pieces"].AsArray();
-					for (int i = 0; i < list.Count; i++) pieces[i.ToString()] = list[i].DeepClone();
 					return Status("0000", "OK", new JsonObject
 					{
 						["energy"] = (string)account["energy"], ["friendCode"] = (string)account["friendCode"],
-						["inviteCode"] = (string)account["inviteCode"], ["userName"] = (string)account["name"], ["piece"] = pieces
+						["inviteCode"] = (string)account["inviteCode"], ["userName"] = (string)account["name"], ["piece"] = account["pieces"].DeepClone()
 					});
 				case "itemList": return ItemList(account);
 				case "itemUse":
@@ -225,7 +222,7 @@ namespace GameServer
 			fresh["inviteCode"] = "INV" + NewCode(4);
 			fresh["intimacy"] = new JsonObject();
 			fresh["read"] = new JsonArray();
-			fresh["pieces"] = new JsonArray();
+			fresh["pieces"] = new JsonObject();
 			Accounts.Add(fresh);
 			return Status("0000", "Registered", new JsonObject { ["userID"] = (string)fresh["userID"], ["friend_code"] = (string)fresh["friendCode"] });
 		}
