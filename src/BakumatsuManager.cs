@@ -3,9 +3,9 @@ using System.Security.Cryptography;
 using bakumatsu.api;
 
 public class BakumatsuManager : SingletonMonoBehaviour<BakumatsuManager> {
-	bakumatsu.api.UserDB user = new bakumatsu.api.UserDB();
+	UserDB user = new UserDB();
 
-	public bakumatsu.api.UserData getUserData() {
+	public UserData getUserData() {
 		return user.getUser();
 	}
 
@@ -46,7 +46,7 @@ public class BakumatsuManager : SingletonMonoBehaviour<BakumatsuManager> {
 	public void Start() {
 		// An extra copy, such as one made when a scene reloads, destroys itself so only the
 		// singleton stays alive across scenes.
-		if (this != SingletonMonoBehaviour<BakumatsuManager>.Instance) {
+		if (this != BakumatsuManager.Instance) {
 			Destroy(gameObject);
 			return;
 		}

@@ -24,7 +24,7 @@ public class Data_Transfer : MonoBehaviour
     //データ転送本当によろしいですか？Dialog変数
     public static GameObject check_dia;
     //UserDBクラスを取得
-    private bakumatsu.api.UserDB user = new bakumatsu.api.UserDB();
+    private UserDB user = new UserDB();
     //-------------------------------
 
 
@@ -39,7 +39,7 @@ public class Data_Transfer : MonoBehaviour
     /// </summary>
     public void Transfer_On_Click()
     {
-        SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+        BakumatsuManager.Instance.Tap_effect();
         // Button_Manager.button_switch is a shared one-shot gate. Each handler clears it on entry,
         // so later taps are ignored until other code sets it back. The tap effect still plays
         // before the check.
@@ -55,7 +55,7 @@ public class Data_Transfer : MonoBehaviour
         Debug.Log(trans_send_cord);
 
         //新規転送コードの送信及び転送コードの更新
-        SingletonMonoBehaviour<WebAPI>.Instance.StartCoroutine("trans_cordsend");
+        WebAPI.Instance.StartCoroutine("trans_cordsend");
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class Data_Transfer : MonoBehaviour
     /// </summary>
     public void Issue_On_Click()
     {
-        SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+        BakumatsuManager.Instance.Tap_effect();
         if (!Button_Manager.button_switch)
         {
             return;
@@ -78,14 +78,14 @@ public class Data_Transfer : MonoBehaviour
     /// </summary>
     public void Cancel_On_Click()
     {
-        SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+        BakumatsuManager.Instance.Tap_effect();
         if (!Button_Manager.button_switch)
         {
             return;
         }
         Button_Manager.button_switch = false;
         //取り消しのため、今自分が作った転送コードをサーバーから削除
-        SingletonMonoBehaviour<WebAPI>.Instance.StartCoroutine("trans_cancel");
+        WebAPI.Instance.StartCoroutine("trans_cancel");
 
         //一時転送コードの保存データを削除するために0
         PlayerPrefs.SetString("trans_bool", "0");//転送コードボタン押した回数
@@ -98,7 +98,7 @@ public class Data_Transfer : MonoBehaviour
     /// </summary>
     public void OK_On_Click()
     {
-        SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+        BakumatsuManager.Instance.Tap_effect();
         if (!Button_Manager.button_switch)
         {
             return;

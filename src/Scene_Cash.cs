@@ -15,7 +15,7 @@ public class Scene_Cash : SingletonMonoBehaviour<Scene_Cash> {
 
         // A duplicate from a reloaded scene destroys itself before it can overwrite the static
         // fields.
-        if (this != SingletonMonoBehaviour<Scene_Cash>.Instance)
+        if (this != Scene_Cash.Instance)
         {
             Destroy(this.gameObject);
             return;

@@ -113,7 +113,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 	private void Start () {
 		// A duplicate instance destroys itself before DontDestroyOnLoad, so only the first
 		// instance lives across scenes.
-		if (this != SingletonMonoBehaviour<WebAPI>.Instance)
+		if (this != WebAPI.Instance)
 		{
 			// 警告：デストロイされるオブジェクトを通して参照を設定することは出来ない。
 			GameObject.Destroy (this.gameObject);
@@ -157,9 +157,9 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 	}
 
 	private string createHeader () {
-		string userid = SingletonMonoBehaviour<WebAPI>.Instance.UserID;
+		string userid = WebAPI.Instance.UserID;
 		session = Session;
-		string appver = SingletonMonoBehaviour<WebAPI>.Instance.AppVersion;
+		string appver = WebAPI.Instance.AppVersion;
 		// Every parameter starts with "&", so this string is appended to a URL whose query has
 		// already begun. The key is the current Session.
 		string header = "&userID=" + userid + "&key=" + session + "&appVer=" + appver;
@@ -695,7 +695,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		trans_boolFlg = false;
 		string userid = userID;
 		session = Session;
-		string appver = SingletonMonoBehaviour<WebAPI>.Instance.AppVersion;
+		string appver = WebAPI.Instance.AppVersion;
 		string header = "&userID=" + userid + "&key=" + session + "&appVer=" + appver;
 		Debug.Log (url ("trans2"));
 		WWW www = new WWW (url ("trans2") + header + "&code=" + code);
@@ -819,7 +819,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 				return;
 			}
 			Button_Manager.button_switch = false;
-			SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect ();
+			BakumatsuManager.Instance.Tap_effect ();
 			Destroy (transferErrorBrank);
 		});
 	}
@@ -934,7 +934,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			BakumatsuManager.ticket_count += BakumatsuManager.ticket_pool;
 			PlayerPrefs.SetInt (BakumatsuManager.ticket_Key, BakumatsuManager.ticket_count);
 			PlayerPrefs.Save ();
-			yield return SingletonMonoBehaviour<WebAPI>.Instance.StartCoroutine ("Item_List");
+			yield return WebAPI.Instance.StartCoroutine ("Item_List");
 			// The count is rebuilt as the sum of items 1000 and 1001 from the fresh item list. For
 			// example, the entries ("1000","4") and ("1001","3") give 7. An entry with any other
 			// id is ignored.
@@ -1001,7 +1001,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			BakumatsuManager.ticket_count += BakumatsuManager.ticket_pool;
 			PlayerPrefs.SetInt (BakumatsuManager.ticket_Key, BakumatsuManager.ticket_count);
 			PlayerPrefs.Save ();
-			yield return SingletonMonoBehaviour<WebAPI>.Instance.StartCoroutine ("Item_List");
+			yield return WebAPI.Instance.StartCoroutine ("Item_List");
 			BakumatsuManager.ticket_count = 0;
 			for (int cnt = 0; cnt < WebAPI.item_list.Count; cnt++) {
 				if (WebAPI.item_list [cnt] [0] == "1000" || WebAPI.item_list [cnt] [0] == "1001") {
@@ -1136,9 +1136,9 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			Button_Manager.button_switch = false;
 			if (Application.loadedLevelName == "ScenarioPart") {
 					GameObject EflashManager = GameObject.Find ("Canvas-AdvUI").gameObject;
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effectScenario (EflashManager);
+					BakumatsuManager.Instance.Tap_effectScenario (EflashManager);
 				}else{
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect ();
+					BakumatsuManager.Instance.Tap_effect ();
 				}
 				// OK clears the session and returns to the Start scene. It only acts while
 				// Button_Manager.button_switch is true, which blocks a double tap.
@@ -1194,9 +1194,9 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			Button_Manager.button_switch = false;
 			if (Application.loadedLevelName == "ScenarioPart") {
 					GameObject EflashManager = GameObject.Find ("Canvas-AdvUI").gameObject;
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effectScenario (EflashManager);
+					BakumatsuManager.Instance.Tap_effectScenario (EflashManager);
 				}else{
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect ();
+					BakumatsuManager.Instance.Tap_effect ();
 				}
 				Session = string.Empty;
 				Application.LoadLevel ("Start");
@@ -1250,9 +1250,9 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			Button_Manager.button_switch = false;
 			if (Application.loadedLevelName == "ScenarioPart") {
 					GameObject EflashManager = GameObject.Find ("Canvas-AdvUI").gameObject;
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effectScenario (EflashManager);
+					BakumatsuManager.Instance.Tap_effectScenario (EflashManager);
 				}else{
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect ();
+					BakumatsuManager.Instance.Tap_effect ();
 				}
 				Session = string.Empty;
 				Application.LoadLevel ("Start");
@@ -1262,9 +1262,9 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 
 #region "URLの作成"
 	public string makeMyRoomURL (string url) {
-		string userid = SingletonMonoBehaviour<WebAPI>.Instance.UserID;
+		string userid = WebAPI.Instance.UserID;
 		session = Session;
-		string appver = SingletonMonoBehaviour<WebAPI>.Instance.AppVersion;
+		string appver = WebAPI.Instance.AppVersion;
 		// The page takes the same user, session and version parameters as the API header, but "?"
 		// starts the query here.
 		return url + "/qmp?" + "userID=" + userid + "&key=" + session + "&appVer=" + appver;

@@ -56,7 +56,7 @@ public class WebView : MonoBehaviour
 			GameObject.Find("terms_yes").GetComponent<Button>().onClick.RemoveAllListeners();
 			GameObject.Find("terms_yes").GetComponent<Button>().onClick.AddListener(() => {
 
-				SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+				BakumatsuManager.Instance.Tap_effect();
 
 				// Accepting does nothing unless the Toggle is on.
 				if (GameObject.Find("Toggle").GetComponent<Toggle>().isOn)
@@ -66,7 +66,7 @@ public class WebView : MonoBehaviour
 					// closes this object.
 					if(Application.loadedLevelName == "Start")
 					{
-						SingletonMonoBehaviour< FadeManager >.Instance.LoadTitle("Opening",1.0f);
+						FadeManager.Instance.LoadTitle("Opening",1.0f);
 						Destroy(gameObject);
 					}else
 					{
@@ -81,7 +81,7 @@ public class WebView : MonoBehaviour
 			GameObject.Find("terms_no").GetComponent<Button>().onClick.RemoveAllListeners();
 			GameObject.Find("terms_no").GetComponent<Button>().onClick.AddListener(() => {
 
-				SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+				BakumatsuManager.Instance.Tap_effect();
 
 				// button_switch is a one-shot gate. The first tap clears it, and later taps return
 				// here until it is set true again.
@@ -98,7 +98,7 @@ public class WebView : MonoBehaviour
 			GameObject.Find("terms_privacy").GetComponent<Button>().onClick.AddListener(() => {
 				Destroy(WebAPI.inctance);
 
-				SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+				BakumatsuManager.Instance.Tap_effect();
 
 				if(!Button_Manager.button_switch){
 					return;
@@ -116,7 +116,7 @@ public class WebView : MonoBehaviour
 
 				Destroy(WebAPI.inctance);
 
-				SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+				BakumatsuManager.Instance.Tap_effect();
 
 				if(!Button_Manager.button_switch){
 					return;
@@ -136,7 +136,7 @@ public class WebView : MonoBehaviour
 			{
 				GameObject.Find("credits").GetComponent<Button>().onClick.AddListener(() => {
 
-					SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+					BakumatsuManager.Instance.Tap_effect();
 
 					if(!Button_Manager.button_switch){
 						return;
@@ -163,7 +163,7 @@ public class WebView : MonoBehaviour
 		{
 			GameObject.Find("terms_ok").GetComponent<Button>().onClick.AddListener(() => {
 
-				SingletonMonoBehaviour<BakumatsuManager>.Instance.Tap_effect();
+				BakumatsuManager.Instance.Tap_effect();
 
 				if(!Button_Manager.button_switch){
 					return;
