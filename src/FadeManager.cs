@@ -87,7 +87,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>{
 
 		isFading = true;
 		float time = 0;
-		loading = Instantiate (Resources.Load<GameObject>("Prefab/Lording_BG")) as GameObject;
+		loading = Instantiate (Resources.Load<GameObject>("Prefab/Lording_BG"));
         // An object named Canvas2 must exist when this runs.
         loading.transform.SetParent(GameObject.Find("Canvas2").transform, false);
 		Application.LoadLevel ("Empty");

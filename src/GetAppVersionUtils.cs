@@ -20,9 +20,9 @@ public class GetAppVersionUtils : MonoBehaviour
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext");
-        AndroidJavaObject packegeManger = context.Call<AndroidJavaObject>("getPackageManager");
-        AndroidJavaObject packegeInfo = packegeManger.Call<AndroidJavaObject>("getPackageInfo", context.Call<string>("getPackageName"), 1);
-        return packegeInfo;
+        AndroidJavaObject packageManager = context.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", context.Call<string>("getPackageName"), 1);
+        return packageInfo;
     }
 
     /// <summary>
@@ -30,8 +30,7 @@ public class GetAppVersionUtils : MonoBehaviour
     /// </summary>
     public static string GetAppVersion()
     {
-        string versionBundle = string.Empty;
-        versionBundle = GetAppVersionName_Android();
+        string versionBundle = GetAppVersionName_Android();
         ServerDefine.APP_VER = versionBundle;
         return versionBundle;
     }
@@ -75,8 +74,7 @@ public class GetAppVersionUtils : MonoBehaviour
 
         // The minor and patch numbers are padded to three digits: "1.2.3" gives 1002003, and
         // "1.10.5" gives 1010005.
-        string wk = parts[0] + string.Format("{0:D3}", int.Parse(parts[1])) + string.Format("{0:D3}", int.Parse(parts[2]));
-        return int.Parse(wk);
+        return int.Parse(parts[0] + string.Format("{0:D3}", int.Parse(parts[1])) + string.Format("{0:D3}", int.Parse(parts[2])));
     }
 
 

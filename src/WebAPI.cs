@@ -55,7 +55,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 	
 	//===================================================
 	public static List<string> storetime = new List<string>();
-	public static List<string> player_date = new List<string>();
+	public static List<string> player_data = new List<string>();
 	public static List<List<string>> item_list = new List<List<string>>();
 	public static List<List<string>> piece_list = new List<List<string>>();
 	//===================================================
@@ -241,19 +241,19 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 	// error. Any other status counts as success.
 	switch(json["status"].str){
 	  case "0100":
-			GameObject errorName = (GameObject)Instantiate (go_err);
+			GameObject errorName = Instantiate (go_err);
 			errorName.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName.transform.localScale = new Vector3 (1f, 1f, 1f);
 			callback = null;
 			break;
 	case "0101":
-			GameObject errorName2 = (GameObject)Instantiate (go_err);
+			GameObject errorName2 = Instantiate (go_err);
 			errorName2.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName2.transform.localScale = new Vector3 (1f, 1f, 1f);
 			callback = null;
 			break;
 	case "0102":
-			GameObject errorName3 = (GameObject)Instantiate (go_err);
+			GameObject errorName3 = Instantiate (go_err);
 			errorName3.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName3.transform.localScale = new Vector3 (1f, 1f, 1f);
 			
@@ -261,7 +261,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			break;
 	case "0103":
 			//同じID使用とか値不明の場合
-			GameObject errorName4 = (GameObject)Instantiate (go_err);
+			GameObject errorName4 = Instantiate (go_err);
 			errorName4.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName4.transform.localScale = new Vector3 (1f, 1f, 1f);
 			errorName4.GetComponent<RectTransform> ().sizeDelta = BakumatsuManager.rect;
@@ -371,10 +371,10 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			yield break;
 	}
 
-	player_date = new List<string> ();	//最新情報取得ののち、前に取ってきた情報を消す
-	player_date.Add (json ["energy"].str);
-	player_date.Add (json ["friendCode"].str);	//フレンドコードはここで取得
-	player_date.Add (json ["inviteCode"].str);
+	player_data = new List<string> ();	//最新情報取得ののち、前に取ってきた情報を消す
+	player_data.Add (json ["energy"].str);
+	player_data.Add (json ["friendCode"].str);	//フレンドコードはここで取得
+	player_data.Add (json ["inviteCode"].str);
 	int id = 0;	//ブロマイド
 	piece_list = new List<List<string>> ();	//最新情報取得のち、前に取ってきた情報を消す
 		string[] item = { "cast", "cnt", "cntMax" };
