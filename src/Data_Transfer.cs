@@ -109,11 +109,11 @@ public class Data_Transfer : MonoBehaviour
         // The transfer dialog is reached through TitleContext with FindChild, which also finds
         // inactive children. GameObject.Find below only finds active objects, so CompleteDialog
         // must be active here.
-        GameObject ts_ds = titleContext.transform.FindChild("TitleCanvas/TransferDialog").gameObject;
-        ts_ds.SetActive(false);
+        GameObject transferDialog = titleContext.transform.FindChild("TitleCanvas/TransferDialog").gameObject;
+        transferDialog.SetActive(false);
 
-        GameObject ts_ds2 = GameObject.Find("TitleCanvas/CompleteDialog").gameObject;
-        ts_ds2.SetActive(false);
+        GameObject completeDialog = GameObject.Find("TitleCanvas/CompleteDialog").gameObject;
+        completeDialog.SetActive(false);
     }
 
     //Update is called once per frame

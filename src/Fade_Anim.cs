@@ -99,7 +99,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
         float time = 0;
         // If no slot matches the name, slot 5 (BG2) is faded. If several match, the last one is
         // used.
-        int fadeAlpha_Array = 5;
+        int fadeIndex = 5;
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
@@ -107,7 +107,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
             {
                 fadeAlpha[i] = 1;
                 alpha_bool[i] = true;
-                fadeAlpha_Array = i;
+                fadeIndex = i;
             }
 
         }
@@ -115,7 +115,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
         while (time <= interval)
         {
             // Example: with interval 2 and time 0.5, alpha is 0.75.
-            fadeAlpha[fadeAlpha_Array] = Mathf.Lerp(1, 0, time / interval);
+            fadeAlpha[fadeIndex] = Mathf.Lerp(1, 0, time / interval);
 
             time += Time.deltaTime;
             yield return 0;
@@ -123,8 +123,8 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
 
         // The loop ends before t reaches exactly 1, and Update stops applying once the flag
         // clears, so the final alpha is set here directly.
-        fade_obj[fadeAlpha_Array].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
-        alpha_bool[fadeAlpha_Array] = false;
+        fade_obj[fadeIndex].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+        alpha_bool[fadeIndex] = false;
     }
 
     /// <summary>
@@ -134,7 +134,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
     {
         isFading = true;
         float time = 0;
-        int fadeAlpha_Array = 5;
+        int fadeIndex = 5;
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
@@ -142,21 +142,21 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
             {
                 fadeAlpha[i] = 1;
                 alpha_bool[i] = true;
-                fadeAlpha_Array = i;
+                fadeIndex = i;
             }
 
         }
 
         while (time <= interval)
         {
-            fadeAlpha[fadeAlpha_Array] = Mathf.Lerp(1, 0, time / interval);
+            fadeAlpha[fadeIndex] = Mathf.Lerp(1, 0, time / interval);
 
             time += Time.deltaTime;
             yield return 0;
         }
 
-        fade_obj[fadeAlpha_Array].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
-        alpha_bool[fadeAlpha_Array] = false;
+        fade_obj[fadeIndex].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+        alpha_bool[fadeIndex] = false;
         cb();
     }
 
@@ -167,7 +167,7 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
     {
         isFading = true;
         float time = 0;
-        int fadeAlpha_Array = 5;
+        int fadeIndex = 5;
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
@@ -175,28 +175,28 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
             {
                 fadeAlpha[i] = 0;
                 alpha_bool[i] = true;
-                fadeAlpha_Array = i;
+                fadeIndex = i;
             }
 
         }
 
         while (time <= interval)
         {
-            fadeAlpha[fadeAlpha_Array] = Mathf.Lerp(0, 1, time / interval);
+            fadeAlpha[fadeIndex] = Mathf.Lerp(0, 1, time / interval);
 
             time += Time.deltaTime;
             yield return 0;
         }
 
-        fade_obj[fadeAlpha_Array].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
-        alpha_bool[fadeAlpha_Array] = false;
+        fade_obj[fadeIndex].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+        alpha_bool[fadeIndex] = false;
     }
 
     IEnumerator Fade_IN(float interval, string gameobject, System.Action cb)
     {
         isFading = true;
         float time = 0;
-        int fadeAlpha_Array = 5;
+        int fadeIndex = 5;
 
         for (int i = 0; i < fade_obj.Length; i++)
         {
@@ -204,21 +204,21 @@ public class Fade_Anim : SingletonMonoBehaviour<Fade_Anim> {
             {
                 fadeAlpha[i] = 0;
                 alpha_bool[i] = true;
-                fadeAlpha_Array = i;
+                fadeIndex = i;
             }
 
         }
 
         while (time <= interval)
         {
-            fadeAlpha[fadeAlpha_Array] = Mathf.Lerp(0, 1, time / interval);
+            fadeAlpha[fadeIndex] = Mathf.Lerp(0, 1, time / interval);
 
             time += Time.deltaTime;
             yield return 0;
         }
 
-        fade_obj[fadeAlpha_Array].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
-        alpha_bool[fadeAlpha_Array] = false;
+        fade_obj[fadeIndex].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+        alpha_bool[fadeIndex] = false;
         cb();
     }
 

@@ -4,7 +4,7 @@ using bakumatsu.api;
 public class IncRogo : MonoBehaviour {
 	[SerializeField]
 	private GameObject incRogoObject;
-	private bool strat_switch = true;
+	private bool start_switch = true;
 	private UserDB user = new UserDB();
 
     void Start()

@@ -88,10 +88,10 @@ public class MyRomanceWebView : MonoBehaviour
 
             // Scene input is disabled while the web view is up; each path that closes or leaves
             // the view enables it again.
-            var eventSyste_obs = FindObjectOfType<EventSystem>();
-            if (eventSyste_obs != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_obs.enabled = false;
+                eventSystemObj.enabled = false;
             }
 
             //create web view object if not exist
@@ -189,10 +189,10 @@ public class MyRomanceWebView : MonoBehaviour
 
             webView.Show(false, UniWebViewTransitionEdge.None, 0.4f, null);
         } else {
-            var eventSyste_obf = FindObjectOfType<EventSystem>();
-            if (eventSyste_obf != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_obf.enabled = true;
+                eventSystemObj.enabled = true;
             }
 
             Debug.Log("Something wrong in webview loading: " + errorMessage);
@@ -400,10 +400,10 @@ public class MyRomanceWebView : MonoBehaviour
         }
 
         if (string.Equals(message.path, "MyPage")) {
-            var eventSyste_mp = FindObjectOfType<EventSystem>();
-            if (eventSyste_mp != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_mp.enabled = true;
+                eventSystemObj.enabled = true;
             }
 
             // Input is enabled before the scene change so the next scene receives touches.
@@ -411,20 +411,20 @@ public class MyRomanceWebView : MonoBehaviour
         }
 
         if (string.Equals(message.path, "Title")) {
-            var eventSyste_tt = FindObjectOfType<EventSystem>();
-            if (eventSyste_tt != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_tt.enabled = true;
+                eventSystemObj.enabled = true;
             }
 
             SceneManager.LoadScene("Start");
         }
 
         if (string.Equals(message.path, "Close")) {
-            var eventSyste_cl = FindObjectOfType<EventSystem>();
-            if (eventSyste_cl != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_cl.enabled = true;
+                eventSystemObj.enabled = true;
             }
 
             DestroyObject(webViewGameObject);
@@ -568,10 +568,10 @@ public class MyRomanceWebView : MonoBehaviour
 
             DestroyObject(webViewGameObject);
 
-            var eventSyste_wv = FindObjectOfType<EventSystem>();
-            if (eventSyste_wv != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_wv.enabled = true;
+                eventSystemObj.enabled = true;
             }
             }
         else
@@ -592,7 +592,7 @@ public class MyRomanceWebView : MonoBehaviour
     public static void ErrorAction()
     {
 
-        GameObject dialog = Instantiate(Resources.Load<GameObject>("Prefab/Default/Dialog_Default2").gameObject) as GameObject;
+        GameObject dialog = Instantiate(Resources.Load<GameObject>("Prefab/Default/Dialog_Default2").gameObject);
         GameObject target = GameObject.Find("WebViewCanvas").gameObject;
         Transform targetTransform = target.GetComponent<Transform>();
         dialog.transform.SetParent(targetTransform, false);
@@ -623,10 +623,10 @@ public class MyRomanceWebView : MonoBehaviour
     bool OnWebViewShouldClose(UniWebView webView) {
         if (webView == _webView) {
             _webView = null;
-            var eventSyste_sc = FindObjectOfType<EventSystem>();
-            if (eventSyste_sc != null)
+            var eventSystemObj = FindObjectOfType<EventSystem>();
+            if (eventSystemObj != null)
             {
-                eventSyste_sc.enabled = true;
+                eventSystemObj.enabled = true;
             }
 
             DestroyObject(webViewGameObject);
@@ -673,14 +673,14 @@ public class MyRomanceWebView : MonoBehaviour
         WebAPI.info_bool = false;
 
 		// shop_list is indexed by the item number from the page; a number outside the list throws.
-		WebAPI.ShopInfo otemp = WebAPI.shop_list[num];
+		WebAPI.ShopInfo shopInfo = WebAPI.shop_list[num];
 
 		//ストアにチケット購入をTokenオブジェクトに渡して
 		BakumatsuManager.Instance.storeTicket(
 			num.ToString()
-			,otemp.item
-			,otemp.cnt
-			,otemp.google);
+			,shopInfo.item
+			,shopInfo.cnt
+			,shopInfo.google);
 
         //処理終了したら抜ける
         yield break;
@@ -711,15 +711,15 @@ public class MyRomanceWebView : MonoBehaviour
 
         WebAPI.info_bool = false;
 
-		WebAPI.ShopInfo otemp = WebAPI.shop_list[num];
+		WebAPI.ShopInfo shopInfo = WebAPI.shop_list[num];
 
 
 		//ストアにチケット購入をTokenオブジェクトに渡して
 		BakumatsuManager.Instance.storeSweetBean(
 			num.ToString()
-			,otemp.item
-			,otemp.cnt
-			,otemp.google);
+			,shopInfo.item
+			,shopInfo.cnt
+			,shopInfo.google);
 
         yield break;
     }

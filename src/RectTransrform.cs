@@ -9,19 +9,19 @@ public class RectTransrform : MonoBehaviour {
 	void Start(){
 		if(GameObject.Find("Outing_BG"))
 		{
-			var RectTransform = GameObject.Find("Canvas").GetComponent<RectTransform>().sizeDelta;
+			var canvas_size = GameObject.Find("Canvas").GetComponent<RectTransform>().sizeDelta;
 			var fBG = GameObject.Find("Outing_BG");
 			var BG = GameObject.Find("BG");
-			fBG.GetComponent<RectTransform>().sizeDelta = RectTransform;
-			BG.GetComponent<RectTransform>().sizeDelta = RectTransform;
+			fBG.GetComponent<RectTransform>().sizeDelta = canvas_size;
+			BG.GetComponent<RectTransform>().sizeDelta = canvas_size;
 		}
 
         //追加
 		if (GameObject.Find("main"))
 		{
-			var RectTransform = GameObject.Find("TitleCanvas").GetComponent<RectTransform>().sizeDelta;
+			var canvas_size = GameObject.Find("TitleCanvas").GetComponent<RectTransform>().sizeDelta;
 			var fBG = GameObject.Find("main");
-			fBG.GetComponent<RectTransform>().sizeDelta = RectTransform;
+			fBG.GetComponent<RectTransform>().sizeDelta = canvas_size;
 		}
 		if(GameObject.Find("Histoty") ) 
 		{
@@ -38,9 +38,9 @@ public class RectTransrform : MonoBehaviour {
 		{
 			// Skipped in History and title scenes, where other cases size the background.
 			if (!GameObject.Find("Histoty") && !GameObject.Find("TitleCanvas")){
-				var RectTransform = GameObject.Find("Canvas").GetComponent<RectTransform>().sizeDelta;
+				var canvas_size = GameObject.Find("Canvas").GetComponent<RectTransform>().sizeDelta;
 				var fBG = GameObject.Find("TitleBackGround");
-				fBG.GetComponent<RectTransform>().sizeDelta = RectTransform;
+				fBG.GetComponent<RectTransform>().sizeDelta = canvas_size;
 			}
 		}
 	}

@@ -8,7 +8,7 @@ public class Scene_Cash : SingletonMonoBehaviour<Scene_Cash> {
     public static GameObject title_scene;
     public static GameObject scenario_scene;
     public static GameObject scenario_select;
-    public static GameObject stroy_map;
+    public static GameObject story_map;
 
     // Use this for initialization
     void Start () {
