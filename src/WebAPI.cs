@@ -240,26 +240,26 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 	// Codes 0100 to 0103 show the name error prefab and drop the callback. 9900 shows the general
 	// error. Any other status counts as success.
 	switch(json["status"].str){
-	  case "0100":
+	  case ServerDefine.ERR_INVALID_NAME_LENGTH:
 			GameObject errorName = Instantiate (go_err);
 			errorName.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName.transform.localScale = new Vector3 (1f, 1f, 1f);
 			callback = null;
 			break;
-	case "0101":
+	case ServerDefine.ERR_INVALID_WORD:
 			GameObject errorName2 = Instantiate (go_err);
 			errorName2.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName2.transform.localScale = new Vector3 (1f, 1f, 1f);
 			callback = null;
 			break;
-	case "0102":
+	case ServerDefine.ERR_PROHIBITION_WORD:
 			GameObject errorName3 = Instantiate (go_err);
 			errorName3.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
 			errorName3.transform.localScale = new Vector3 (1f, 1f, 1f);
 			
 			callback = null;
 			break;
-	case "0103":
+	case ServerDefine.ERR_BLANK_WORD:
 			//同じID使用とか値不明の場合
 			GameObject errorName4 = Instantiate (go_err);
 			errorName4.transform.SetParent (GameObject.Find ("Canvas-AdvUI").transform, false);
@@ -284,7 +284,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 				}
 			callback = null;
 			break;
-	case "9900":
+	case ServerDefine.ERR_ERROR:
 			Error_Dialog ();
 			break;
 	default:
@@ -320,7 +320,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		Debug.Log (json ["status"]);
 
 	// Any status other than "0000" leaves the old Session in place and skips parseLogin.
-	if(json["status"].str !="0000"){
+	if(json["status"].str != ServerDefine.RESULT_SUCCESS){
 			Error_Dialog ();
 			yield break;
 	}
@@ -340,7 +340,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		}
 
 	if (json ["server"] != null) {
-		if (json ["server"].str == "203.0.113.10") {
+		if (json ["server"].str == Const.DevelopServerAddress) {
 			developFlg = true;
 		}else{
 			developFlg = false;
@@ -366,7 +366,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json);
 
-	if(json["status"].str !="0000"){
+	if(json["status"].str != ServerDefine.RESULT_SUCCESS){
 			Error_Dialog ();
 			yield break;
 	}
@@ -428,7 +428,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json);
 		
-		if(json["status"].str !="0000"){
+		if(json["status"].str != ServerDefine.RESULT_SUCCESS){
 			Error_Dialog ();
 			yield break;
 		}	
@@ -542,7 +542,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		// json here
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json);
-		if (json ["status"].str != "0000") {
+		if (json ["status"].str != ServerDefine.RESULT_SUCCESS) {
 			Error_Dialog ();
 			yield break;
 		}
@@ -603,7 +603,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		// json here
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json);
-	if(json["status"].str !="0000"){
+	if(json["status"].str != ServerDefine.RESULT_SUCCESS){
 			Error_Dialog ();
 			yield break;
 	}
@@ -623,7 +623,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		// json here
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json);
-		if(json["status"].str !="0000"){
+		if(json["status"].str != ServerDefine.RESULT_SUCCESS){
 			Error_Dialog ();
 			yield break;
 	}
@@ -680,7 +680,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		trans_success = json ["status"].str;
 		// On success, the quest web view is sent to step 3 of the transfer page. On failure, the
 		// status is kept in ErrorCode.
-		if (trans_success == "0000") {
+		if (trans_success == ServerDefine.RESULT_SUCCESS) {
 			string trans_URL = BakumatsuManager.open_url + "/qmp?act=trans&step=3";
 			BakumatsuManager._questWebView.url = trans_URL;
 			BakumatsuManager._questWebView.Load ();
@@ -709,7 +709,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		JSONObject json = new JSONObject (www.text);
 		trans_success = json ["status"].str;
 		Debug.Log (json);
-		if (trans_success == "0000") {
+		if (trans_success == ServerDefine.RESULT_SUCCESS) {
 			// This overload takes the user id as an argument rather than from the stored user. On
 			// success, it copies the name, tickets and intimacy points from the response and marks
 			// the tutorial and prologue as done.
@@ -779,7 +779,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		JSONObject json = new JSONObject (www.text);
 		trans_success = json ["status"].str;
 		Debug.Log (json ["status"].str + json ["msg"].str);
-		if (trans_success == "0000") {
+		if (trans_success == ServerDefine.RESULT_SUCCESS) {
 			GameObject titleContext = GameObject.Find ("TitleContext").gameObject;
 			GameObject completeDialog = titleContext.transform.FindChild ("TitleCanvas/CompleteDialog").gameObject;
 			completeDialog.SetActive (true);
@@ -835,7 +835,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 			yield break;
 		}
 		JSONObject json = new JSONObject (www.text);
-		if (json ["status"].str != "0000") {
+		if (json ["status"].str != ServerDefine.RESULT_SUCCESS) {
 			Error_Dialog ();
 			yield break;
 		}
@@ -859,14 +859,14 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		// json here
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json ["status"].str + json ["msg"].str);
-		if (json ["status"].str != "0000") {
+		if (json ["status"].str != ServerDefine.RESULT_SUCCESS) {
 			Error_Dialog ();
 			yield break;
 		}
 		
 		// The purchase id returned here is stored and later sent to CmpBuyEnergy. prebuy_bool is
 		// set only on this path.
-		if (json ["status"].str == "0000") {
+		if (json ["status"].str == ServerDefine.RESULT_SUCCESS) {
 			Debug.Log (">>>>>>>>>>>>>>>>>>>>>>PreBuyEnergy    " + json ["purchaseId"].str);
 			BakumatsuManager.productid = json ["purchaseId"].str;
 		}
@@ -889,12 +889,12 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		Debug.Log (json ["status"].str + json ["msg"].str);
 
 	
-	if(json["status"].str !="0000"){
+	if(json["status"].str != ServerDefine.RESULT_SUCCESS){
 			Error_Dialog();
 			yield break;
 	}
 
-	if (json ["status"].str == "0000") {
+	if (json ["status"].str == ServerDefine.RESULT_SUCCESS) {
 			Debug.Log (">>>>>>>>>>>>>>>>>>>>>>CmpBuyEnergy");
 		}
 	}
@@ -926,7 +926,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json ["status"].str + json ["msg"].str);
 
-		if (json ["status"].str == "0000") {
+		if (json ["status"].str == ServerDefine.RESULT_SUCCESS) {
 			yield return StartCoroutine (CmpBuyEnergy (BakumatsuManager.productid, BakumatsuManager.receipt));
 			// ticket_count is raised by the bought pack size and saved first. It is then rebuilt
 			// from the item list below, so the saved value is a provisional count taken before the
@@ -995,7 +995,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		// json here
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json ["status"].str + json ["msg"].str);
-		if (json ["status"].str == "0000") {
+		if (json ["status"].str == ServerDefine.RESULT_SUCCESS) {
 			Debug.Log (">>>>>>>>>>>>>>>>>>>>>>Receipt2 RESULT_SUCCESS");
 			yield return StartCoroutine (CmpBuyEnergy (BakumatsuManager.productid, BakumatsuManager.gpToken));
 			BakumatsuManager.ticket_count += BakumatsuManager.ticket_pool;
@@ -1073,7 +1073,7 @@ public class WebAPI : SingletonMonoBehaviour<WebAPI> {
 		JSONObject json = new JSONObject (www.text);
 		Debug.Log (json);
 		Debug.Log (json ["free"].str);
-		if (json ["status"].str != "0000") {
+		if (json ["status"].str != ServerDefine.RESULT_SUCCESS) {
 			Error_Dialog ();
 			yield break;
 		}
