@@ -14,9 +14,9 @@ public class Destroy_Parent : MonoBehaviour {
 		// In the scenario scene the tap effect needs the Canvas-AdvUI object, which must exist
 		// there.
 		if (Application.loadedLevelName == "ScenarioPart") {
-			GameObject tmp = GameObject.Find ("Canvas-AdvUI").gameObject;
+			GameObject canvasAdvUI = GameObject.Find ("Canvas-AdvUI").gameObject;
 		
-			BakumatsuManager.Instance.Tap_effectScenario (tmp);
+			BakumatsuManager.Instance.Tap_effectScenario (canvasAdvUI);
 		} else {
 			BakumatsuManager.Instance.Tap_effect ();
 		}
